@@ -328,7 +328,7 @@ namespace MiniUEditorControl
                 {
                     return 700;
                 }
-                return (int)obj;
+                return obj is Unit ? (int)((Unit)obj).Value : (int)obj;
             }
             set
             {
@@ -356,7 +356,7 @@ namespace MiniUEditorControl
                 {
                     return 320;
                 }
-                return (int)obj;
+                return obj is Unit ? (int)((Unit)obj).Value : (int)obj;
             }
             set
             {
@@ -390,7 +390,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["MaxUndoCount"];
                 if (obj != null)
                 {
-                    d.Add("MaxUndoCount", value);
+                    d.Add("maxUndoCount", value);
                 }
             }
         }
@@ -641,7 +641,7 @@ namespace MiniUEditorControl
                 {
                     return (new Unit(200));
                 }
-                return (Unit)obj;
+                return obj is int ? new Unit((int)obj) : (Unit)obj;
             }
             set
             {
@@ -664,7 +664,7 @@ namespace MiniUEditorControl
                 {
                     return (new Unit(700));
                 }
-                return (Unit)obj;
+                return obj is int ? new Unit((int)obj) : (Unit)obj;
             }
             set
             {
