@@ -12,4 +12,5 @@ until curl -s -o /dev/null "http://127.0.0.1:$PORT/Default.aspx"; do
     kill -0 $pid 2>/dev/null || { cat ".run/start-$PORT.log"; exit 1; }
     sleep 1
 done
-MINIUEDITOR_URL="http://127.0.0.1:$PORT/" MINIUEDITOR_SITE="$PWD/.run/site-$PORT" dotnet test tests -nologo
+MINIUEDITOR_URL="http://127.0.0.1:$PORT/" MINIUEDITOR_SITE="$PWD/.run/site-$PORT" dotnet test tests -nologo | tee ".run/test-$PORT.log"
+sed -nE 's/.*Failed: +([0-9]+), Passed: +([0-9]+),.*/tests: \2 passed, \1 failed/p' ".run/test-$PORT.log"
