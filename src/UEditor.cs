@@ -86,7 +86,7 @@ namespace MiniUEditorControl
                 ViewState["TextArea"] = value;
                 if (value != null && !string.IsNullOrEmpty(value))
                 {
-                    d.Add("textarea", value);
+                    d["textarea"] = value;
                 }
             }
         }
@@ -113,7 +113,7 @@ namespace MiniUEditorControl
                 ViewState["theme"] = value;
                 if (value != null && !string.IsNullOrEmpty(value))
                 {
-                    d.Add("theme", value);
+                    d["theme"] = value;
                 }
             }
         }
@@ -138,7 +138,7 @@ namespace MiniUEditorControl
                 ViewState["UMEDITOR_HOME_URL"] = value;
                 if (value != null && !string.IsNullOrEmpty(value))
                 {
-                    d.Add("UMEDITOR_HOME_URL", value);
+                    d["UMEDITOR_HOME_URL"] = value;
                 }
             }
         }
@@ -166,7 +166,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["initialContent"];
                 if (obj != null)
                 {
-                    d.Add("initialContent", value);
+                    d["initialContent"] = value;
                 }
             }
         }
@@ -195,7 +195,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["isShow"];
                 if (obj != null)
                 {
-                    d.Add("isShow", value);
+                    d["isShow"] = value;
                 }
             }
         }
@@ -224,7 +224,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["focus"];
                 if (obj != null)
                 {
-                    d.Add("focus", value);
+                    d["focus"] = value;
                 }
             }
         }
@@ -252,7 +252,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["emotionLocalization"];
                 if (obj != null)
                 {
-                    d.Add("emotionLocalization", value);
+                    d["emotionLocalization"] = value;
                 }
             }
         }
@@ -280,7 +280,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["autoClearEmptyNode"];
                 if (obj != null)
                 {
-                    d.Add("autoClearEmptyNode", value);
+                    d["autoClearEmptyNode"] = value;
                 }
             }
         }
@@ -308,7 +308,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["topOffset"];
                 if (obj != null)
                 {
-                    d.Add("topOffset", value);
+                    d["topOffset"] = value;
                 }
             }
         }
@@ -336,7 +336,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["initialFrameWidth"];
                 if (obj != null)
                 {
-                    d.Add("initialFrameWidth", value);
+                    d["initialFrameWidth"] = value;
                 }
             }
         }
@@ -364,7 +364,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["initialFrameHeight"];
                 if (obj != null)
                 {
-                    d.Add("initialFrameHeight", value);
+                    d["initialFrameHeight"] = value;
                 }
             }
         }
@@ -390,7 +390,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["MaxUndoCount"];
                 if (obj != null)
                 {
-                    d.Add("maxUndoCount", value);
+                    d["maxUndoCount"] = value;
                 }
             }
         }
@@ -418,7 +418,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["maxInputCount"];
                 if (obj != null)
                 {
-                    d.Add("maxInputCount", value);
+                    d["maxInputCount"] = value;
                 }
             }
         }
@@ -450,7 +450,7 @@ namespace MiniUEditorControl
                     {
                         text = text.Remove(0, 1);
                     }
-                    d.Add("imagePath", (string.IsNullOrEmpty(text) ? "" : text));
+                    d["imagePath"] = (string.IsNullOrEmpty(text) ? "" : text);
                 }
             }
         }
@@ -482,7 +482,7 @@ namespace MiniUEditorControl
                     {
                         text = text.Remove(0, 1);
                     }
-                    d.Add("imageUrl", (string.IsNullOrEmpty(text) ? "" : text));
+                    d["imageUrl"] = (string.IsNullOrEmpty(text) ? "" : text);
                 }
             }
         }
@@ -510,7 +510,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["ImageFieldName"];
                 if (obj != null)
                 {
-                    d.Add("imageFieldName", value);
+                    d["imageFieldName"] = value;
                 }
             }
         }
@@ -537,7 +537,7 @@ namespace MiniUEditorControl
                 ViewState["Toolbars"] = value;
                 if (value != null && !string.IsNullOrEmpty(value))
                 {
-                    d.Add("toolbar", value);
+                    d["toolbar"] = value;
                 }
             }
         }
@@ -565,7 +565,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["AutoFloatEnabled"];
                 if (obj != null)
                 {
-                    d.Add("autoFloatEnabled", value);
+                    d["autoFloatEnabled"] = value;
                 }
             }
         }
@@ -593,7 +593,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["fullscreen"];
                 if (obj != null)
                 {
-                    d.Add("fullscreen", value);
+                    d["fullscreen"] = value;
                 }
             }
         }
@@ -621,7 +621,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["readonly"];
                 if (obj != null)
                 {
-                    d.Add("readonly", value);
+                    d["readonly"] = value;
                 }
             }
         }
@@ -695,7 +695,7 @@ namespace MiniUEditorControl
                 ViewState["zIndex"] = value;
                 if (value != null)
                 {
-                    d.Add("zIndex", value);
+                    d["zIndex"] = value;
                 }
             }
         }
@@ -723,7 +723,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["AutoHeightEnabled"];
                 if (obj != null)
                 {
-                    d.Add("autoHeightEnabled", value);
+                    d["autoHeightEnabled"] = value;
                 }
             }
         }
@@ -751,7 +751,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["DropFileEnabled"];
                 if (obj != null)
                 {
-                    d.Add("dropFileEnabled", value);
+                    d["dropFileEnabled"] = value;
                 }
             }
         }
@@ -779,7 +779,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["ImageScaleEnabled"];
                 if (obj != null)
                 {
-                    d.Add("imageScaleEnabled", value);
+                    d["imageScaleEnabled"] = value;
                 }
             }
         }
@@ -807,7 +807,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["AllHtmlEnabled"];
                 if (obj != null)
                 {
-                    d.Add("allHtmlEnabled", value);
+                    d["allHtmlEnabled"] = value;
                 }
             }
         }
@@ -835,7 +835,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["AutoSyncData"];
                 if (obj != null)
                 {
-                    d.Add("autoSyncData", value);
+                    d["autoSyncData"] = value;
                 }
             }
         }
@@ -863,7 +863,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["Autourldetectinie"];
                 if (obj != null)
                 {
-                    d.Add("autourldetectinie", value);
+                    d["autourldetectinie"] = value;
                 }
             }
         }
@@ -964,15 +964,15 @@ namespace MiniUEditorControl
             {
                 sb.Append(item);
                 sb.Append(":");
-                if (System.Text.RegularExpressions.Regex.IsMatch(Convert.ToString(d[item]),
-                    @"^[0-9]+$|^toolbar$|^true$|^false$", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+                if (item == "toolbar" || System.Text.RegularExpressions.Regex.IsMatch(Convert.ToString(d[item]),
+                    @"^[0-9]+$|^true$|^false$", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
                 {
                     sb.Append(d[item].ToString().ToLower());
                 }
                 else
                 {
                     sb.Append("'");
-                    sb.Append(d[item]);
+                    sb.Append(HttpUtility.JavaScriptStringEncode(Convert.ToString(d[item])));
                     sb.Append("'");
                 }
                 sb.Append(",");

@@ -41,7 +41,7 @@ namespace MiniUEditorControl
         public static string ReplaceStr(string originalStr, string oldStr, string newStr)
         {
             if (string.IsNullOrEmpty(oldStr))
-                return "";
+                return originalStr;
 
             return originalStr.Replace(oldStr, newStr);
         }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using System.Web;
@@ -35,16 +36,31 @@ namespace MiniUEditorControl.Tests
         }
 
         [Fact]
-        public void GetConfigString_LeavesDigitsBooleansAndToolbarBare()
+        public void Page_PropertiesSetInMarkupAndCode_UseLastValues()
+        {
+            File.WriteAllText(Path.Combine(Site.Dir, "Twice.aspx"), @"<%@ Page Language=""C#"" %>
+<%@ Register Assembly=""MiniUEditorControl"" Namespace=""MiniUEditorControl"" TagPrefix=""mini"" %>
+<script runat=""server"">
+    protected void Page_Load(object sender, EventArgs e) { Editor.Toolbars = ""['italic']""; Editor.InitialFrameHeight += 50; }
+</script>
+<html><head runat=""server""></head><body><form runat=""server""><mini:UEditor ID=""Editor"" runat=""server"" Toolbars=""['bold']"" Height=""250px"" /></form></body></html>");
+            string page = Site.Client.GetStringAsync("Twice.aspx").Result;
+            Assert.Contains("style=\"width: 700px; height: 300px\"", page);
+            Assert.Contains("var option = {toolbar:['italic'],initialFrameHeight:300};", page);
+        }
+
+        [Fact]
+        public void GetConfigString_LeavesDigitsBooleansAndToolbarBare_EscapesStrings()
         {
             Dictionary<string, object> d = new Dictionary<string, object>();
             d.Add("initialFrameWidth", 800);
             d.Add("focus", true);
             d.Add("isShow", "FALSE");
-            d.Add("toolbar", "toolbar");
-            d.Add("theme", "default");
+            d.Add("toolbar", "['source | bold italic']");
+            d.Add("theme", "toolbar");
+            d.Add("initialContent", "it's\r\nok");
             d.Add("zIndex", "12a");
-            Assert.Equal("initialFrameWidth:800,focus:true,isShow:false,toolbar:toolbar,theme:'default',zIndex:'12a'", UEditorPublic.GetConfigString(d));
+            Assert.Equal("initialFrameWidth:800,focus:true,isShow:false,toolbar:['source | bold italic'],theme:'toolbar',initialContent:'it\\u0027s\\r\\nok',zIndex:'12a'", UEditorPublic.GetConfigString(d));
             Assert.Equal("", UEditorPublic.GetConfigString(new Dictionary<string, object>()));
         }
 
