@@ -445,7 +445,7 @@ namespace MiniUEditorControl
                 ViewState["imagePath"] = value;
                 if (value != null && !string.IsNullOrEmpty(value))
                 {
-                    string text = Convert.ToString(value);
+                    string text = value;
                     if (!string.IsNullOrEmpty(text) && text.IndexOf('~') == 0)
                     {
                         text = text.Remove(0, 1);
@@ -477,7 +477,7 @@ namespace MiniUEditorControl
                 ViewState["imageUrl"] = value;
                 if (value != null && !string.IsNullOrEmpty(value))
                 {
-                    string text = Convert.ToString(value);
+                    string text = value;
                     if (!string.IsNullOrEmpty(text) && text.IndexOf('~') == 0)
                     {
                         text = text.Remove(0, 1);
