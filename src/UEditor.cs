@@ -86,7 +86,7 @@ namespace MiniUEditorControl
                 ViewState["TextArea"] = value;
                 if (value != null && !string.IsNullOrEmpty(value))
                 {
-                    d["textarea"] = value;
+                    options["textarea"] = value;
                 }
             }
         }
@@ -113,7 +113,7 @@ namespace MiniUEditorControl
                 ViewState["theme"] = value;
                 if (value != null && !string.IsNullOrEmpty(value))
                 {
-                    d["theme"] = value;
+                    options["theme"] = value;
                 }
             }
         }
@@ -138,7 +138,7 @@ namespace MiniUEditorControl
                 ViewState["UMEDITOR_HOME_URL"] = value;
                 if (value != null && !string.IsNullOrEmpty(value))
                 {
-                    d["UMEDITOR_HOME_URL"] = value;
+                    options["UMEDITOR_HOME_URL"] = value;
                 }
             }
         }
@@ -166,7 +166,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["initialContent"];
                 if (obj != null)
                 {
-                    d["initialContent"] = value;
+                    options["initialContent"] = value;
                 }
             }
         }
@@ -195,7 +195,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["isShow"];
                 if (obj != null)
                 {
-                    d["isShow"] = value;
+                    options["isShow"] = value;
                 }
             }
         }
@@ -224,7 +224,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["focus"];
                 if (obj != null)
                 {
-                    d["focus"] = value;
+                    options["focus"] = value;
                 }
             }
         }
@@ -252,7 +252,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["emotionLocalization"];
                 if (obj != null)
                 {
-                    d["emotionLocalization"] = value;
+                    options["emotionLocalization"] = value;
                 }
             }
         }
@@ -280,7 +280,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["autoClearEmptyNode"];
                 if (obj != null)
                 {
-                    d["autoClearEmptyNode"] = value;
+                    options["autoClearEmptyNode"] = value;
                 }
             }
         }
@@ -308,7 +308,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["topOffset"];
                 if (obj != null)
                 {
-                    d["topOffset"] = value;
+                    options["topOffset"] = value;
                 }
             }
         }
@@ -336,7 +336,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["initialFrameWidth"];
                 if (obj != null)
                 {
-                    d["initialFrameWidth"] = value;
+                    options["initialFrameWidth"] = value;
                 }
             }
         }
@@ -364,7 +364,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["initialFrameHeight"];
                 if (obj != null)
                 {
-                    d["initialFrameHeight"] = value;
+                    options["initialFrameHeight"] = value;
                 }
             }
         }
@@ -390,7 +390,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["MaxUndoCount"];
                 if (obj != null)
                 {
-                    d["maxUndoCount"] = value;
+                    options["maxUndoCount"] = value;
                 }
             }
         }
@@ -418,7 +418,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["maxInputCount"];
                 if (obj != null)
                 {
-                    d["maxInputCount"] = value;
+                    options["maxInputCount"] = value;
                 }
             }
         }
@@ -450,7 +450,7 @@ namespace MiniUEditorControl
                     {
                         text = text.Remove(0, 1);
                     }
-                    d["imagePath"] = (string.IsNullOrEmpty(text) ? "" : text);
+                    options["imagePath"] = (string.IsNullOrEmpty(text) ? "" : text);
                 }
             }
         }
@@ -482,7 +482,7 @@ namespace MiniUEditorControl
                     {
                         text = text.Remove(0, 1);
                     }
-                    d["imageUrl"] = (string.IsNullOrEmpty(text) ? "" : text);
+                    options["imageUrl"] = (string.IsNullOrEmpty(text) ? "" : text);
                 }
             }
         }
@@ -510,7 +510,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["ImageFieldName"];
                 if (obj != null)
                 {
-                    d["imageFieldName"] = value;
+                    options["imageFieldName"] = value;
                 }
             }
         }
@@ -537,7 +537,7 @@ namespace MiniUEditorControl
                 ViewState["Toolbars"] = value;
                 if (value != null && !string.IsNullOrEmpty(value))
                 {
-                    d["toolbar"] = value;
+                    options["toolbar"] = value;
                 }
             }
         }
@@ -565,7 +565,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["AutoFloatEnabled"];
                 if (obj != null)
                 {
-                    d["autoFloatEnabled"] = value;
+                    options["autoFloatEnabled"] = value;
                 }
             }
         }
@@ -593,7 +593,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["fullscreen"];
                 if (obj != null)
                 {
-                    d["fullscreen"] = value;
+                    options["fullscreen"] = value;
                 }
             }
         }
@@ -621,7 +621,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["readonly"];
                 if (obj != null)
                 {
-                    d["readonly"] = value;
+                    options["readonly"] = value;
                 }
             }
         }
@@ -695,7 +695,7 @@ namespace MiniUEditorControl
                 ViewState["zIndex"] = value;
                 if (value != null)
                 {
-                    d["zIndex"] = value;
+                    options["zIndex"] = value;
                 }
             }
         }
@@ -723,7 +723,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["AutoHeightEnabled"];
                 if (obj != null)
                 {
-                    d["autoHeightEnabled"] = value;
+                    options["autoHeightEnabled"] = value;
                 }
             }
         }
@@ -751,7 +751,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["DropFileEnabled"];
                 if (obj != null)
                 {
-                    d["dropFileEnabled"] = value;
+                    options["dropFileEnabled"] = value;
                 }
             }
         }
@@ -779,7 +779,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["ImageScaleEnabled"];
                 if (obj != null)
                 {
-                    d["imageScaleEnabled"] = value;
+                    options["imageScaleEnabled"] = value;
                 }
             }
         }
@@ -807,7 +807,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["AllHtmlEnabled"];
                 if (obj != null)
                 {
-                    d["allHtmlEnabled"] = value;
+                    options["allHtmlEnabled"] = value;
                 }
             }
         }
@@ -835,7 +835,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["AutoSyncData"];
                 if (obj != null)
                 {
-                    d["autoSyncData"] = value;
+                    options["autoSyncData"] = value;
                 }
             }
         }
@@ -863,7 +863,7 @@ namespace MiniUEditorControl
                 Object obj = ViewState["Autourldetectinie"];
                 if (obj != null)
                 {
-                    d["autourldetectinie"] = value;
+                    options["autourldetectinie"] = value;
                 }
             }
         }
@@ -876,7 +876,7 @@ namespace MiniUEditorControl
         readonly string editor_all = "{0}umeditor.js";
         #endregion
         #region 将编辑器设置的属性值转化输出存储
-        Dictionary<string, object> d = new Dictionary<string, object>();
+        Dictionary<string, object> options = new Dictionary<string, object>();
         readonly string editor_init = @"
         <script type=""text/javascript""> 
                 var option = {{{2}}};
@@ -937,7 +937,7 @@ namespace MiniUEditorControl
             #region 构建编辑器初始化参数：编辑器配置文件中的参数以及引入编辑器js文件的参数
 
             #region 将实例的属性集合转化为字符串
-            string p_init = string.Format(editor_init, ClientID, ID, UEditorPublic.GetConfigString(d));
+            string p_init = string.Format(editor_init, ClientID, ID, UEditorPublic.GetConfigString(options));
             #endregion
 
             //注册编辑器初始化脚本键为编辑器客户端ID 所确定的唯一键
@@ -955,24 +955,24 @@ namespace MiniUEditorControl
         /// <summary>
         /// 拼接属性为获取字符串（属性名，属性值）
         /// </summary>
-        /// <param name="d"></param>
+        /// <param name="options"></param>
         /// <returns></returns>
-        public static string GetConfigString(Dictionary<string, object> d)
+        public static string GetConfigString(Dictionary<string, object> options)
         {
             StringBuilder sb = new StringBuilder();
-            foreach (string item in d.Keys)
+            foreach (string item in options.Keys)
             {
                 sb.Append(item);
                 sb.Append(":");
-                if (item == "toolbar" || System.Text.RegularExpressions.Regex.IsMatch(Convert.ToString(d[item]),
+                if (item == "toolbar" || System.Text.RegularExpressions.Regex.IsMatch(Convert.ToString(options[item]),
                     @"^[0-9]+$|^true$|^false$", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
                 {
-                    sb.Append(d[item].ToString().ToLower());
+                    sb.Append(options[item].ToString().ToLower());
                 }
                 else
                 {
                     sb.Append("'");
-                    sb.Append(HttpUtility.JavaScriptStringEncode(Convert.ToString(d[item])));
+                    sb.Append(HttpUtility.JavaScriptStringEncode(Convert.ToString(options[item])));
                     sb.Append("'");
                 }
                 sb.Append(",");
