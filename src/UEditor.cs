@@ -964,7 +964,11 @@ namespace MiniUEditorControl
             {
                 sb.Append(item);
                 sb.Append(":");
-                if (item == "toolbar" || System.Text.RegularExpressions.Regex.IsMatch(Convert.ToString(options[item]),
+                if (item == "toolbar")
+                {
+                    sb.Append(options[item]);
+                }
+                else if (System.Text.RegularExpressions.Regex.IsMatch(Convert.ToString(options[item]),
                     @"^[0-9]+$|^true$|^false$", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
                 {
                     sb.Append(options[item].ToString().ToLower());
